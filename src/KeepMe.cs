@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps this object alive across scene loads.
+/// </summary>
+public class KeepMe : MonoBehaviour {
+	void Start () {
+		DontDestroyOnLoad(gameObject);
+	}
+}
