@@ -1,0 +1,2 @@
+// Stand-in for the SmartLocalization plug-in: the scripts import its namespace and use none of its types.
+namespace SmartLocalization { }
