@@ -212,9 +212,7 @@ public class Controls : MonoBehaviour {
 					}
 				}
 				
-				// Random.Range with int arguments excludes the upper bound, so the last clip in
-				// knocks is never picked, and with a single clip this is Range(0,0).
-				playerKnock.clip = knocks[Random.Range(0,knocks.Count-1)];
+				playerKnock.clip = knocks[Random.Range(0,knocks.Count)];
 				playerKnock.Play();
 				
 				if(Trail) {
@@ -498,7 +496,7 @@ public class Controls : MonoBehaviour {
 		}
 		
 		if(walkable) {
-			playerKnock.clip = knocks[Random.Range(0,knocks.Count-1)];
+			playerKnock.clip = knocks[Random.Range(0,knocks.Count)];
 			playerKnock.Play();
 			
 			if(Tutorial.onBlack) {
