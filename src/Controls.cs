@@ -187,9 +187,9 @@ public class Controls : MonoBehaviour {
 			// infinite, so the jump ends in one frame.
 			jumpProgress += speed/Vector3.Distance(currentPosition,jumpPosition)*4*Time.deltaTime;
 		} else {
-			// This branch runs on the first frame after passing 1. Scoring and landing therefore
-			// happen once, and later frames only see jumpProgress == 1.
-			if(jumpProgress != 1) {
+			// This branch runs on the first frame at or past 1 and clears jumping, so scoring and
+			// landing happen once, even when the steps add up to exactly 1.
+			if(jumping) {
 				jumpProgress = 1;
 				jumping = false;
 				
