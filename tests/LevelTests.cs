@@ -112,38 +112,28 @@ public class LevelTests {
 
 	[Fact]
 	public void FinishButtonsLoadTheirLevels() {
+		foreach (string nextLevel in new[] { "w0_002", "ending", "world_2" }) {
+			LevelScene next = Level();
+			NextLevel button = Host.Button<NextLevel>("next");
+			button.scoreHandler = next.scoreHandler;
+			button.textObject = button.guiText;
+			next.scoreHandler.nextlevel = nextLevel;
+			Engine.Step(0.1f);
+			Host.Click(button);
+			Engine.Step(0);
+			Assert.Equal(nextLevel == "w0_002" ? 3 : (nextLevel == "ending" ? 1 : 0), Application.loadedLevel);
+			Assert.Equal(nextLevel == "ending" ? "The end" : (nextLevel == "world_2" ? "Next\nWorld" : string.Empty), button.textObject.text);
+		}
+
 		LevelScene scene = Level();
-		NextLevel next = Host.Button<NextLevel>("next");
-		next.scoreHandler = scene.scoreHandler;
-		next.textObject = next.guiText;
 		RetryLevel retry = Host.Button<RetryLevel>("retry");
 		retry.textObject = retry.guiText;
-		BackToMenu back = Host.Button<BackToMenu>("back");
-		back.textObject = back.guiText;
 		Play(scene);
 		Host.Click(retry);
 		Engine.Step(0);
 		Assert.Equal("w0_001_intro", Application.loadedLevelName);
 		Assert.False(scene.controls);
-
-		foreach (string nextLevel in new[] { "w0_002", "ending", "world_2" }) {
-			scene = Level();
-			next = Host.Button<NextLevel>("next");
-			next.scoreHandler = scene.scoreHandler;
-			next.textObject = next.guiText;
-			scene.scoreHandler.nextlevel = nextLevel;
-			Engine.Step(0.1f);
-			Host.Click(next);
-			Engine.Step(0);
-			Assert.Equal(nextLevel == "w0_002" ? 3 : (nextLevel == "ending" ? 1 : 0), Application.loadedLevel);
-			Assert.Equal(nextLevel == "ending" ? "The end" : (nextLevel == "world_2" ? "Next\nWorld" : string.Empty), next.textObject.text);
-		}
-
-		back = Host.Button<BackToMenu>("back");
-		back.textObject = back.guiText;
-		Application.LoadLevel(3);
-		Engine.Step(0.1f);
-		back = Host.Button<BackToMenu>("back");
+		BackToMenu back = Host.Button<BackToMenu>("back");
 		back.textObject = back.guiText;
 		Engine.Step(0.1f);
 		Host.Click(back);
