@@ -50,10 +50,6 @@ static class Host {
 		Input.touches = new Touch[0];
 	}
 
-	public static void Run(float seconds) {
-		LevelScene.Run(seconds);
-	}
-
 	public static HUDHandler Hud(params string[] menus) {
 		HUDHandler hud = Make<HUDHandler>("HUD");
 		hud.fadeBackground = Make<GUITexture>("Fade");

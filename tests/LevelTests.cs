@@ -17,7 +17,7 @@ public class LevelTests {
 
 	static void Play(LevelScene scene) {
 		scene.Activate();
-		Host.Run(1);
+		LevelScene.Run(1);
 	}
 
 	static Vector3 At(LevelScene scene) {
@@ -32,7 +32,7 @@ public class LevelTests {
 		Engine.Step(LevelScene.Frame);
 		Input.SetKey(KeyCode.RightArrow, false);
 		Assert.True(scene.controls.PlayerCube.audio.isPlaying);
-		Host.Run(0.5f);
+		LevelScene.Run(0.5f);
 		Assert.Equal(new Vector3(1, 0, 0), At(scene));
 		Assert.Equal(10, scene.scoreHandler.points);
 		Assert.Equal(new Color(0.9f, 0.3f, 0.3f, 0.8f), scene.levelData.cubes[1].cubeObject.renderer.material.color);
@@ -64,12 +64,12 @@ public class LevelTests {
 		GooglePlay.authenticated = true;
 		Play(scene);
 		Input.SetKey(KeyCode.RightArrow, true);
-		Host.Run(2.5f);
+		LevelScene.Run(2.5f);
 		Assert.True(Host.Shows(scene.hudHandler, "finish"));
 		Assert.True(CameraFollow.totalCam);
 		Assert.Equal("w0_002", PlayerPrefs.GetString("progress"));
 		Assert.False(PlayerPrefs.HasKey("w0_001_intro"));
-		Host.Run(3);
+		LevelScene.Run(3);
 		Assert.Equal(2, PlayerPrefs.GetInt("w0_001_intro"));
 		Assert.Equal("20", scene.scoreHandler.scoreText.text);
 		Assert.Equal(1f, scene.scoreHandler.star2.animationProgress);
@@ -179,7 +179,7 @@ public class LevelTests {
 		LevelScene.Press(KeyCode.UpArrow);
 		Assert.True(gate.unlocked);
 		Assert.Same(gate.gameObject, CameraFollow.Focus);
-		Host.Run(3.5f);
+		LevelScene.Run(3.5f);
 		Assert.Same(scene.controls.unlockMaterial, gate.renderer.material);
 		Assert.Null(CameraFollow.Focus);
 		LevelScene.Press(KeyCode.RightArrow);
@@ -207,7 +207,7 @@ public class LevelTests {
 		LevelScene.Press(KeyCode.RightArrow);
 		LevelScene.Press(KeyCode.UpArrow);
 		Assert.Equal(new Vector3(1, 0, 1), At(scene));
-		Host.Run(2);
+		LevelScene.Run(2);
 		Assert.Equal(Vector3.zero, At(scene));
 		LevelScene.Press(KeyCode.LeftArrow);
 		Assert.Equal(new Vector3(-4, 0, 0), At(scene));
@@ -227,7 +227,7 @@ public class LevelTests {
 			Input.touches = new[] { new Touch { position = new Vector2(cube.x, cube.y) + offsets[i], phase = TouchPhase.Began } };
 			Engine.Step(LevelScene.Frame);
 			Input.touches = new Touch[0];
-			Host.Run(0.5f);
+			LevelScene.Run(0.5f);
 			Assert.Equal(expected[i], At(scene));
 		}
 	}
@@ -259,7 +259,7 @@ public class LevelTests {
 		hint.hintText = "roll on";
 		hint.triggerBlock = scene.levelData.cubes[2].cubeObject;
 		tutorial.hints.Add(hint);
-		Host.Run(0.1f);
+		LevelScene.Run(0.1f);
 		GUIText text = GameObject.Find("text").guiText;
 		LevelScene.Press(KeyCode.RightArrow);
 		Assert.Equal(string.Empty, text.text);

@@ -80,7 +80,7 @@ public class MatchTests {
 		public void Start(string self) {
 			handler.SetStart(new Participant("a", "Ann"), new Participant("b", "Bob"), self);
 			handler.play = true;
-			Host.Run(3.1f);
+			LevelScene.Run(3.1f);
 		}
 	}
 
@@ -94,17 +94,17 @@ public class MatchTests {
 		Assert.True(Host.Shows(scene.hud, "waiting"));
 		AndroidClient.OpponentJoins("remote", "Rival");
 		Assert.False(HUDHandler.showingMenu);
-		Host.Run(0.5f);
+		LevelScene.Run(0.5f);
 		Assert.Equal("3", scene.handler.counterText.text);
-		Host.Run(1);
+		LevelScene.Run(1);
 		Assert.Equal("2", scene.handler.counterText.text);
-		Host.Run(1.6f);
+		LevelScene.Run(1.6f);
 		Assert.Equal("GO!", scene.handler.counterText.text);
 		Assert.Equal("Player", scene.handler.redName.text);
 		Assert.Equal("Rival", scene.handler.blueName.text);
 
 		Input.SetKey(KeyCode.RightArrow, true);
-		Host.Run(1);
+		LevelScene.Run(1);
 		Input.SetKey(KeyCode.RightArrow, false);
 		Assert.Equal(new Vector3(2, 0, 0), scene.handler.redPlayer.cube.transform.position);
 		Assert.Equal(2, AndroidClient.sent.Count);
@@ -112,13 +112,13 @@ public class MatchTests {
 		Assert.True(scene.Cube(2, 0).usedred);
 
 		AndroidClient.DeliverMessage(Bytes("pos|2|1|4.5"));
-		Host.Run(1);
+		LevelScene.Run(1);
 		Assert.Equal(new Vector3(2, 0, 1), scene.handler.bluePlayer.cube.transform.position);
 		Assert.True(scene.Cube(2, 1).usedblue);
 		Vector3 label = Camera.main.WorldToScreenPoint(scene.handler.bluePlayer.cube.transform.position);
 		Assert.Equal(label.x, scene.handler.blueName.pixelOffset.x, 3);
 
-		Host.Run(30);
+		LevelScene.Run(30);
 		Assert.Equal("20", scene.handler.redScoreText.text);
 		Assert.Equal("10", scene.handler.blueScoreText.text);
 		Assert.Equal("YOU WON", scene.handler.verdictText.text);
@@ -134,7 +134,7 @@ public class MatchTests {
 		MenuButtonMP back = Host.Button<MenuButtonMP>("back");
 		back.textObject = back.guiText;
 		AndroidClient.OpponentJoins("remote", "Rival");
-		Host.Run(3.5f);
+		LevelScene.Run(3.5f);
 		AndroidClient.OpponentLeaves();
 		Assert.True(Host.Shows(scene.hud, "disconnected"));
 		Assert.False(scene.handler.ingame);
@@ -153,12 +153,12 @@ public class MatchTests {
 		}
 		scene.handler.SetPlayer("a", Bytes("pos|1|1|5"));
 		scene.handler.SetPlayer("c", Bytes("pos|1|1|5"));
-		Host.Run(0.5f);
+		LevelScene.Run(0.5f);
 		Assert.Equal(new Vector3(2, 0, 2), scene.handler.bluePlayer.cube.transform.position);
 		Assert.Equal(new Vector3(0, 0, 0), scene.handler.redPlayer.cube.transform.position);
 		Assert.False(scene.Cube(1, 1).usedred || scene.Cube(1, 1).usedblue);
 		scene.handler.SetPlayer("b", Bytes("pos|1|2|5"));
-		Host.Run(0.5f);
+		LevelScene.Run(0.5f);
 		Assert.Equal(new Vector3(1, 0, 2), scene.handler.bluePlayer.cube.transform.position);
 	}
 
@@ -172,7 +172,7 @@ public class MatchTests {
 		Assert.True(!scene.Cube(1, 0).usedred && scene.Cube(1, 0).usedblue);
 		Color start = scene.Cube(0, 0).cubeObject.renderer.material.color;
 		scene.level.Trigger(true, false, new Vector2(0, 0), 9);
-		Host.Run(1);
+		LevelScene.Run(1);
 		Assert.False(scene.Cube(0, 0).usedred);
 		Assert.Equal(start, scene.Cube(0, 0).cubeObject.renderer.material.color);
 	}

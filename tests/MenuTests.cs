@@ -13,7 +13,7 @@ public class MenuTests {
 		Engine.Step(0.5f);
 		Assert.Equal(new Vector3(0, 0.5f, 0), scene.Page("menu").pageObject.transform.localPosition);
 		Assert.Equal(new Vector3(0, -0.5f, 0), scene.Page("start").pageObject.transform.localPosition);
-		Host.Run(1);
+		LevelScene.Run(1);
 		Assert.Equal(Vector3.zero, scene.Page("menu").pageObject.transform.localPosition);
 		Assert.False(scene.Page("start").pageObject.activeSelf);
 		Assert.Equal("menu", MenuHandler.lastMenupage);
@@ -82,13 +82,13 @@ public class MenuTests {
 		Assert.Equal("Continue", button.textObject.text);
 		Host.Click(button);
 		Assert.Equal("world 1 - level 2", scene.handler.levelFeedback.text);
-		Host.Run(1.5f);
+		LevelScene.Run(1.5f);
 		Assert.True(scene.handler.loadingPage.activeSelf);
 		Assert.Equal(Vector3.zero, scene.handler.loadingPage.transform.localPosition);
-		Host.Run(1.2f);
+		LevelScene.Run(1.2f);
 		Assert.True(scene.handler.menuMusic.audio.volume < 0.5f);
 		Assert.True(scene.handler.fadeblack.color.a > 0.5f);
-		Host.Run(0.5f);
+		LevelScene.Run(0.5f);
 		Assert.Equal("w1_002", Application.loadedLevelName);
 		Assert.Null(GameObject.Find("Menu"));
 	}
@@ -103,7 +103,7 @@ public class MenuTests {
 		Assert.Equal("New game", button.textObject.text);
 		Host.Click(button);
 		Assert.Equal("loading level", scene.handler.levelFeedback.text);
-		Host.Run(3.2f);
+		LevelScene.Run(3.2f);
 		Assert.Equal("w0_001_intro", Application.loadedLevelName);
 	}
 
@@ -152,7 +152,7 @@ public class MenuTests {
 		scene.hierarchy.SetLevel(2);
 		Host.Click(start);
 		Assert.Equal("world 1 - level 3", scene.handler.levelFeedback.text);
-		Host.Run(3.2f);
+		LevelScene.Run(3.2f);
 		Assert.Equal("w1_003", Application.loadedLevelName);
 	}
 
@@ -230,7 +230,7 @@ public class MenuTests {
 		Host.Click(automatch);
 		string level = minute > 40 || minute == 0 ? "automatch_0" : (minute > 20 ? "automatch_1" : "automatch_2");
 		Assert.Equal("automatch", scene.handler.levelFeedback.text);
-		Host.Run(3.2f);
+		LevelScene.Run(3.2f);
 		Assert.Equal(level, Application.loadedLevelName);
 	}
 

@@ -28,19 +28,19 @@ public class SceneTests {
 			entry.text = text;
 			credits.entries.Add(entry);
 		}
-		Host.Run(2);
+		LevelScene.Run(2);
 		Assert.Equal("made by", credits.containertext.text);
 		Assert.Equal(new Vector3(0, 0.5f, 0), credits.container.transform.localPosition);
-		Host.Run(2.5f);
+		LevelScene.Run(2.5f);
 		Assert.Equal("thanks", credits.containertext.text);
 		Assert.Empty(AndroidClient.unlocked);
-		Host.Run(4);
+		LevelScene.Run(4);
 		Assert.Contains("YOUR_CREDITS_ACHIEVEMENT_ID", AndroidClient.unlocked);
-		Host.Run(12);
+		LevelScene.Run(12);
 		Assert.Equal(new Vector3(0, 0.5f, 0), credits.logocontainer.transform.localPosition);
 		Assert.Equal(0.5f, credits.fadeTexture.color.a, 3);
 		Assert.Equal(1, Application.loadedLevel);
-		Host.Run(5);
+		LevelScene.Run(5);
 		Assert.Equal(0, Application.loadedLevel);
 	}
 
@@ -90,18 +90,18 @@ public class SceneTests {
 		view.orthographicSize = 4;
 		Engine.Step(0.1f);
 		player.transform.position = new Vector3(2, 0, 0);
-		Host.Run(2);
+		LevelScene.Run(2);
 		Assert.Equal(2, follow.transform.position.x, 2);
 		CameraFollow.mapMode = true;
-		Host.Run(1);
+		LevelScene.Run(1);
 		Assert.Equal(new Vector3(3, 0, 4), follow.transform.position);
 		Assert.Equal(5, view.orthographicSize);
 		CameraFollow.mapMode = false;
 		CameraFollow.totalCam = true;
-		Host.Run(1.1f);
+		LevelScene.Run(1.1f);
 		Assert.Equal(new Vector3(3, -1, 4), follow.transform.position);
 		Quaternion turned = follow.transform.rotation;
-		Host.Run(0.5f);
+		LevelScene.Run(0.5f);
 		Assert.NotEqual(turned.y, follow.transform.rotation.y);
 
 		GameObject target = Host.Make<MeshRenderer>("lock").gameObject;
@@ -110,11 +110,11 @@ public class SceneTests {
 		target.transform.position = new Vector3(-4, 0, 0);
 		Controls.staticUnlockMaterial = new Material();
 		CameraFollow.FocusThis(target, Vector3.zero);
-		Host.Run(1.6f);
+		LevelScene.Run(1.6f);
 		Assert.Equal(new Vector3(-4, 0, 0), follow.transform.position);
 		Assert.Same(Controls.staticUnlockMaterial, target.renderer.material);
 		Assert.Equal(Color.blue, target.renderer.material.color);
-		Host.Run(1.5f);
+		LevelScene.Run(1.5f);
 		Assert.Null(CameraFollow.Focus);
 	}
 
@@ -137,10 +137,10 @@ public class SceneTests {
 		Assert.Equal(Color.red, Gizmos.lines[0].color);
 
 		scene.hudHandler.ShowMenu("ingame");
-		Host.Run(1.1f);
+		LevelScene.Run(1.1f);
 		Assert.Equal(0.5f, scene.hudHandler.fadeBackground.color.a, 3);
 		scene.hudHandler.ShowMenu("null");
-		Host.Run(1.1f);
+		LevelScene.Run(1.1f);
 		Assert.False(scene.hudHandler.fadeBackground.gameObject.activeSelf);
 
 		Screen.width = 512;
