@@ -414,16 +414,18 @@ public class Controls : MonoBehaviour {
 		bool onRampB = false;
 		bool glassR = false;
 		bool overusedR = false;
+		bool onMapR = false;
+		CubeSpecs specsR = null;
 		foreach (LevelData.cube c in levelData.cubes) {
 			// Only the first tile matching newPosition counts, because of the break below.
 			if(c.cubeObject && c.location == newPosition) {
 				walkable = true;
 				if(c.cubeSpecs.startCube) {
-					onMap = true;
+					onMapR = true;
 				} else {
-					onMap = false;
+					onMapR = false;
 				}
-				currentCubeSpecs = c.cubeSpecs;
+				specsR = c.cubeSpecs;
 				if(c.used && !c.cubeSpecs.ramp) {
 					if(!c.overused) {
 						c.OverUse();
@@ -505,18 +507,20 @@ public class Controls : MonoBehaviour {
 				}
 			}
 			
+			// Stepping onto a ramp from the side plays the knock but does not move the cube, so
+			// the player keeps the tile they are on.
+			if(onRampB && !straightRamp(currentPosition,newPosition,rampToV)) {
+				return;
+			}
+			
+			onMap = onMapR;
+			currentCubeSpecs = specsR;
 			onGlass = glassR;
 			
 			// If a glass tile has already faded past 0.8, stepping on it again restarts its fade
 			// cycle from 0.
 			if(onGlass && currentCubeSpecs.colorProgress > 0.8f) {
 				currentCubeSpecs.colorProgress = 0;
-			}
-			
-			// Stepping onto a ramp from the side plays the knock and sets onMap and onGlass, but
-			// does not move the cube.
-			if(onRampB && !straightRamp(currentPosition,newPosition,rampToV)) {
-				return;
 			}
 			
 			lastPosition = currentPosition;

@@ -199,6 +199,10 @@ public class LevelTests {
 	public void GlassDropsAndJumpsLand() {
 		LevelScene scene = Level();
 		scene.AddTile(1, 1).cubeSpecs.glass = true;
+		scene.AddTile(2, 1).cubeSpecs.isLock = true;
+		CubeSpecs ramp = scene.AddTile(1, 2).cubeSpecs;
+		ramp.ramp = true;
+		ramp.rampTo = new Vector2(0, 2);
 		CubeSpecs jump = scene.AddTile(-1, 0).cubeSpecs;
 		jump.jumpcube = true;
 		jump.jumpPosition = new Vector2(-4, 0);
@@ -207,6 +211,9 @@ public class LevelTests {
 		LevelScene.Press(KeyCode.RightArrow);
 		LevelScene.Press(KeyCode.UpArrow);
 		Assert.Equal(new Vector3(1, 0, 1), At(scene));
+		LevelScene.Press(KeyCode.RightArrow);
+		Assert.Equal(new Vector3(1, 0, 1), At(scene));
+		LevelScene.Press(KeyCode.UpArrow);
 		LevelScene.Run(2);
 		Assert.Equal(Vector3.zero, At(scene));
 		LevelScene.Press(KeyCode.LeftArrow);
