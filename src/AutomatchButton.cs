@@ -71,8 +71,10 @@ public class AutomatchButton : MonoBehaviour {
 	
 	void LateUpdate () {
 		
-		// Colour is only assigned when it differs, so hovering overwrites the grey disabled colour
-		// too.
+		// Colour is only assigned when it differs, and the grey disabled colour is left as it is.
+		if(textObject.color == new Color (0.5f,0.5f,0.5f,1)){
+			return;
+		}
 		if(activebutton && textObject.color != hoverColor){
 			textObject.color = hoverColor;
 		} else if (!activebutton && textObject.color != originalColor){

@@ -226,6 +226,12 @@ public class MenuTests {
 		Engine.Step(0.1f);
 		Host.Click(multi);
 		Assert.True(scene.Page("multi").show);
+		automatch.textObject.color = new Color(0.5f, 0.5f, 0.5f, 1);
+		Engine.Step(0.1f);
+		Host.Click(automatch);
+		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1), automatch.textObject.color);
+		Assert.NotEqual("automatch", scene.handler.levelFeedback.text);
+		automatch.textObject.color = new Color(1, 1, 1, 1);
 		int minute = System.DateTime.Now.Minute;
 		Host.Click(automatch);
 		string level = minute > 40 || minute == 0 ? "automatch_0" : (minute > 20 ? "automatch_1" : "automatch_2");
