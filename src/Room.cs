@@ -50,6 +50,10 @@ public class Room : MonoBehaviour, RealTimeMultiplayerListener {
 			connectionHandler.SetStart(parts[0], parts[1], PlayGamesPlatform.Instance.RealTime.GetSelf().ParticipantId);
 			connectionHandler.play = true;
 			hudHandler.ShowMenu("null");
+		} else {
+			waitmusic.Stop();
+			hudHandler.ShowMenu("disconnected");
+			PlayGamesPlatform.Instance.RealTime.LeaveRoom();
 		}
 	}
 	

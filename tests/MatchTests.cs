@@ -145,6 +145,14 @@ public class MatchTests {
 	}
 
 	[Fact]
+	public void FailedRoomSetupShowsDisconnected() {
+		MatchScene scene = new MatchScene();
+		AndroidClient.RoomSetupFails();
+		Assert.True(Host.Shows(scene.hud, "disconnected"));
+		Assert.False(Host.Shows(scene.hud, "waiting"));
+	}
+
+	[Fact]
 	public void SetPlayerTakesOnlyTheOpponentsMovesOnTheLevel() {
 		MatchScene scene = new MatchScene();
 		scene.Start("a");

@@ -77,6 +77,11 @@ namespace GooglePlayGames.Android {
 			listener.OnRoomConnected(true);
 		}
 
+		// Host: the room cannot be set up, as on a network error.
+		public static void RoomSetupFails() {
+			listener.OnRoomConnected(false);
+		}
+
 		// Host: a message from the opponent reaches this device.
 		public static void DeliverMessage(byte[] data) {
 			listener.OnRealTimeMessageReceived(true, Opponent().ParticipantId, data);
