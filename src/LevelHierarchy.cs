@@ -209,7 +209,7 @@ public class LevelHierarchy : MonoBehaviour {
 			}
 
 			//because at the start the next level is already there, this is not correct
-			if(levksp < levels){
+			if(levksp < levels || !PlayerPrefs.HasKey(Worlds[id].levels[levels-1].scene)){
 				levksp --;
 			}
 
@@ -263,7 +263,7 @@ public class LevelHierarchy : MonoBehaviour {
 			}
 			
 			//because at the start the next level is already there, this is not correct
-			if(levksp < levels){
+			if(levksp < levels || !PlayerPrefs.HasKey(Worlds[id].levels[levels-1].scene)){
 				levksp --;
 			}
 			
