@@ -199,23 +199,23 @@ public class LevelHierarchy : MonoBehaviour {
 		if(locked){
 
 			int levels = Worlds[id].levels.Count;
-			int levksp = 0;
+			int unlockedLevels = 0;
 
 			foreach(level lvl in Worlds[id].levels){
 				
 				if(lvl.unlocked){
-					levksp ++;
+					unlockedLevels ++;
 				}
 			}
 
 			//because at the start the next level is already there, this is not correct
-			if(levksp < levels || !PlayerPrefs.HasKey(Worlds[id].levels[levels-1].scene)){
-				levksp --;
+			if(unlockedLevels < levels || !PlayerPrefs.HasKey(Worlds[id].levels[levels-1].scene)){
+				unlockedLevels --;
 			}
 
 
 			worldProgress.color = new Color(34f/255f, 191f/255f, 60f/255f, 1f);
-			worldProgress.text = "Progress " + levksp + " / " + levels;
+			worldProgress.text = "Progress " + unlockedLevels + " / " + levels;
 
 		}else{
 			worldProgress.color = new Color(223f/255f, 59f/255f, 59f/255f, 1f);
@@ -253,23 +253,23 @@ public class LevelHierarchy : MonoBehaviour {
 		if(locked){
 			
 			int levels = Worlds[id].levels.Count;
-			int levksp = 0;
+			int unlockedLevels = 0;
 			
 			foreach(level lvl in Worlds[id].levels){
 				
 				if(lvl.unlocked){
-					levksp ++;
+					unlockedLevels ++;
 				}
 			}
 			
 			//because at the start the next level is already there, this is not correct
-			if(levksp < levels || !PlayerPrefs.HasKey(Worlds[id].levels[levels-1].scene)){
-				levksp --;
+			if(unlockedLevels < levels || !PlayerPrefs.HasKey(Worlds[id].levels[levels-1].scene)){
+				unlockedLevels --;
 			}
 			
 			
 			worldProgress.color = new Color(34f/255f, 191f/255f, 60f/255f, 1f);
-			worldProgress.text = "Progress " + levksp + " / " + levels;
+			worldProgress.text = "Progress " + unlockedLevels + " / " + levels;
 			
 		}else{
 			worldProgress.color = new Color(223f/255f, 59f/255f, 59f/255f, 1f);
