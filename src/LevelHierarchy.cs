@@ -149,10 +149,9 @@ public class LevelHierarchy : MonoBehaviour {
 
 	public void SetLevel(int id){
 		
-		// Despite the name, true here means the level is open.
-		bool locked = Worlds[currentWorld].levels[id].unlocked;
+		bool unlocked = Worlds[currentWorld].levels[id].unlocked;
 
-		if(!locked){
+		if(!unlocked){
 			lvlSelect.enabled = false;
 			lvlLocked.enabled = true;
 
@@ -187,16 +186,15 @@ public class LevelHierarchy : MonoBehaviour {
 
 	public void SetWorld(int id){
 
-		// True means the world is unlocked; the name is inverted.
-		bool locked = Worlds[id].unlocked;
+		bool unlocked = Worlds[id].unlocked;
 
-		if(!locked){
+		if(!unlocked){
 			worldSelect.enabled = false;
 		}else{
 			worldSelect.enabled = true;
 		}
 
-		if(locked){
+		if(unlocked){
 
 			int levels = Worlds[id].levels.Count;
 			int unlockedLevels = 0;
@@ -242,15 +240,15 @@ public class LevelHierarchy : MonoBehaviour {
 		}
 
 
-		bool locked = Worlds[id].unlocked;
+		bool unlocked = Worlds[id].unlocked;
 		
-		if(!locked){
+		if(!unlocked){
 			worldSelect.enabled = false;
 		}else{
 			worldSelect.enabled = true;
 		}
 		
-		if(locked){
+		if(unlocked){
 			
 			int levels = Worlds[id].levels.Count;
 			int unlockedLevels = 0;
