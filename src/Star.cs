@@ -11,12 +11,12 @@ public class Star : MonoBehaviour {
 	private bool show = false;
 	
 	private Rect originalSize;
-	private Rect doubleSize; 
+	private Rect quadrupleSize; 
 	
 	private void Start () {
 		originalSize = guiTexture.pixelInset;
-		// Despite the name, this is four times the original rect; the star shrinks from it.
-		doubleSize = new Rect(originalSize.x * 4, originalSize.y * 4, originalSize.width * 4, originalSize.height * 4);
+		// Four times the original rect; the star shrinks from it.
+		quadrupleSize = new Rect(originalSize.x * 4, originalSize.y * 4, originalSize.width * 4, originalSize.height * 4);
 	}
 	
 	public void Show() {
@@ -55,7 +55,7 @@ public class Star : MonoBehaviour {
 				}
 			}
 			guiTexture.color = Color.Lerp(new Color(0.5f ,0.5f, 0.5f, 0f), new Color(0.5f,0.5f,0.5f,0.5f), animationProgress);
-			guiTexture.pixelInset = RectLerp(doubleSize, originalSize, animationProgress);
+			guiTexture.pixelInset = RectLerp(quadrupleSize, originalSize, animationProgress);
 		}
 		else {
 			guiTexture.color = new Color(0.5f ,0.5f, 0.5f, 0f);
