@@ -443,16 +443,16 @@ public class ConnectionHandler : MonoBehaviour{
 
 
 			// Seconds since SetStart, sent along so both devices pass the same time to Trigger.
-			float gameTime = Time.time - startTime;
+			float ingameTime = Time.time - startTime;
 
 			//do send
-			string msg = "pos|" + p.newPosition.x + "|" + p.newPosition.y + "|" + gameTime;
+			string msg = "pos|" + p.newPosition.x + "|" + p.newPosition.y + "|" + ingameTime;
 			byte[] data = toBytes(msg);
 			// Sent reliably so no move is lost between devices.
 			PlayGamesPlatform.Instance.RealTime.SendMessageToAll(true, data);
 
 			Rotation(p);
-			level.Trigger(p.red, p.blue, p.newPosition, gameTime);
+			level.Trigger(p.red, p.blue, p.newPosition, ingameTime);
 
 		}
 		
