@@ -14,16 +14,16 @@ public class Level : MonoBehaviour {
 	[Serializable]
 	public class cube {
 		
-		public UnityEngine.GameObject cubeObject;
+		public GameObject cubeObject;
 		public CubeSpecs cubeSpecs;
 		public Vector2 location = new Vector2(0,0);
 		public bool usedred;
 		public bool usedblue;
 		public float triggertime;
 		
-		public cube (Vector2 position, UnityEngine.GameObject obj, Transform parent) {
+		public cube (Vector2 position, GameObject obj, Transform parent) {
 			// The grid's y maps onto world z; cubes sit at height -1.
-			cubeObject = UnityEngine.Object.Instantiate(obj, new Vector3(position.x, -1, position.y), Quaternion.identity) as UnityEngine.GameObject;
+			cubeObject = UnityEngine.Object.Instantiate(obj, new Vector3(position.x, -1, position.y), Quaternion.identity) as GameObject;
 			cubeObject.name = "cube:" + position.ToString();
 			cubeObject.transform.parent = parent;
 			cubeObject.isStatic = true;
@@ -39,7 +39,7 @@ public class Level : MonoBehaviour {
 			
 			triggertime = time;
 			
-			UnityEngine.Color triggerColor = new Color(0.5f, 0.5f, 0.5f);
+			Color triggerColor = new Color(0.5f, 0.5f, 0.5f);
 			
 			if (blue) {
 				triggerColor = new Color(0.16f, 0.43f, 0.70f);
@@ -58,13 +58,13 @@ public class Level : MonoBehaviour {
 			// from where it is.
 			cubeSpecs.startColor = cubeObject.renderer.material.color; //Fades the cube from its current color to the targetColor
 			cubeSpecs.colorProgress = 0;
-			cubeSpecs.triggerObject = UnityEngine.Object.Instantiate(trigger, cubeObject.transform.position, cubeObject.transform.rotation) as UnityEngine.GameObject;
+			cubeSpecs.triggerObject = UnityEngine.Object.Instantiate(trigger, cubeObject.transform.position, cubeObject.transform.rotation) as GameObject;
 			cubeSpecs.triggerObject.renderer.material.color = new Color(triggerColor.r, triggerColor.g, triggerColor.b, 0.5f);
 			
 		}
 	}
 	
-	public UnityEngine.GameObject triggerCube;
+	public GameObject triggerCube;
 	
 	public List<cube> cubes = new List<cube>();
 
